@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Rating : MonoBehaviour {
+
+	public GameObject Upgrade;
+
+	public void RatingUs(){
+	
+		Application.OpenURL ("market://details?id=com.SelveTo.BattleofSaiyanHeroes");
+	}
+}

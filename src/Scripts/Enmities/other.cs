@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class other : MonoBehaviour
+{
+    public void DestroyThis()
+    {
+        Destroy(this.gameObject);
+    }
+}
