@@ -24,7 +24,7 @@ public class HealthManager : MonoBehaviour {
 	
 	public void MinusHealth(int Minus,float Derection,Vector2 fix,float speed = 5.0f,GameObject obj = null,bool IntEffect = true){
 		if(!lockHealth){
-			currentHealth += Minus;
+			currentHealth -= Minus;
 		}
 		
 		if(obj == null){

@@ -51,7 +51,7 @@ public class PowerManager : MonoBehaviour {
 	public bool UsePower(int Minus){
 		if(CurrentPower >= Minus){
 			CurrentDefPower = CurrentPower;
-			CurrentPower += Minus;
+			CurrentPower -= Minus;
 			IsAniMinus = false;
 			
 			if(AniMinus != null){
