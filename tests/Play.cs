@@ -18,8 +18,7 @@ public static class Play {
     public static GameObject Level(string scene = "level1") {
         Menu();
         Engine.LoadScene(scene);
-        Object.Destroy(GameObject.Find("Robot"));
-        Object.Destroy(GameObject.Find("Flyer"));
+        foreach (GameObject o in Engine.Objects.Where(o => o.name.StartsWith("Robot") || o.name.StartsWith("Flyer"))) Object.Destroy(o);
         Host.Frames(3);
         return GameObject.Find("Player");
     }
