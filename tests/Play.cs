@@ -46,5 +46,5 @@ public static class Play {
         return e;
     }
 
-    public static int Mask(string layer) { return LayerMask.GetMask(layer); }
+    public static int Mask(params string[] layers) { return LayerMask.GetMask(layers); }
 }
