@@ -17,9 +17,7 @@ namespace UnityEngine {
         public void Normalize() { this = normalized; }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return a * d; }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -170,7 +168,7 @@ namespace UnityEngine {
     }
 
     public enum KeyCode {
-        None, Space, A, D, I, J, K, L, S, W, Escape,
+        None, Space, A, D, I, J, K, L, S, W,
         Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button11, Joystick1Button15,
         Joystick1Button16, Joystick1Button17, Joystick1Button18, Joystick1Button19
     }
@@ -238,10 +236,9 @@ namespace UnityEngine {
         public float spatialBlend;
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
-        [NonSerialized] public int Plays;
 
         public bool isPlaying { get { return playing && clip != null && (loop || Time.time < startedAt + clip.length); } }
-        public void Play() { playing = true; startedAt = Time.time; Plays++; }
+        public void Play() { playing = true; startedAt = Time.time; }
         public void Stop() { playing = false; }
     }
 
