@@ -149,7 +149,6 @@ namespace UnityEngine {
             }
 
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            all = Colliders(-1).ToList();
             for (int i = 0; i < all.Count; i++) {
                 for (int j = i + 1; j < all.Count; j++) {
                     Collider2D a = all[i], b = all[j];
