@@ -124,7 +124,6 @@ namespace UnityEngine {
         internal IEnumerator routine;
         internal float wakeTime;
         internal int wakeFrame;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
@@ -226,7 +225,7 @@ namespace UnityEngine {
                 Physics2D.Simulate(FrameTime);
                 foreach (MonoBehaviour mb in Behaviours().Where(b => b.started && b.enabled)) Call(mb, "Update", null, false);
                 foreach (Coroutine co in coroutines.ToArray()) {
-                    if (!co.done && co.wakeFrame <= Frame && time >= co.wakeTime - 0.0001f && (co.waitFor == null || co.waitFor.done)) Advance(co);
+                    if (!co.done && co.wakeFrame <= Frame && time >= co.wakeTime - 0.0001f) Advance(co);
                 }
                 coroutines.RemoveAll(c => c.done);
                 foreach (Pending p in invokes.Where(i => time >= i.time - 0.0001f).ToArray()) {
@@ -266,7 +265,6 @@ namespace UnityEngine {
             object y = co.routine.Current;
             co.wakeFrame = Frame + 1;
             co.wakeTime = y is WaitForSeconds w ? time + w.seconds : 0;
-            co.waitFor = y as Coroutine;
         }
 
         static void FlushDestroys() {
