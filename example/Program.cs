@@ -36,7 +36,7 @@ public static class Host {
     }
 
     static void Animate() {
-        foreach (Animator a in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Animator>()).ToList()) {
+        foreach (Animator a in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Animator>()).Where(a => a.enabled).ToList()) {
             string clip = ClipOf(a);
             playing.TryGetValue(a, out var now);
             if (clip != now.Clip) {
@@ -129,7 +129,7 @@ public static class Host {
         foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy)) {
             EnmitysHealth eh = o.GetComponent<EnmitysHealth>();
             EnemysHealth es = o.GetComponent<EnemysHealth>();
-            if (eh != null || es != null) parts.Add(o.name + " " + (eh != null ? eh.CurrentHealth : es.CurrentHealth));
+            if (eh != null || es != null) parts.Add(string.Format("{0} {1} at {2:0.0}", o.name, eh != null ? eh.CurrentHealth : es.CurrentHealth, o.transform.position.x));
         }
         return string.Join(" | ", parts);
     }

@@ -142,8 +142,8 @@ public static class Scenes {
         camera.Add<ADS>();
         if (fly) {
             GameObject limit = Obj("Limit Map");
-            Obj("Limit Right", limit.transform, 90, 0).Box(1, 20);
-            Obj("Limit Left", limit.transform, -10, 0).Box(1, 20);
+            Obj("Limit Right", limit.transform, -10, 0).Box(1, 20);
+            Obj("Limit Left", limit.transform, 90, 0).Box(1, 20);
             Obj("Limit Top", limit.transform, 0, 15).Box(100, 1);
             Obj("Limit Bottom", limit.transform, 0, -1).Box(100, 1);
         }
@@ -244,7 +244,7 @@ public static class Scenes {
         Obj("Robot End", null, x + 6, 0, "Untagged", "Pos").Box(0.5f, 0.5f, true);
         GameObject e = Obj("Robot", null, x, 1, "Enmitys", "Enmitys");
         Transform right = Obj("Right", e.transform, -0.8f, 0).transform;
-        Transform bottom = Obj("Bottom", e.transform, 0, -1).transform;
+        Transform bottom = Obj("Bottom", e.transform, -0.8f, -1).transform;
         GameObject bar = Obj("Health Bar", e.transform, 0, 1.3f);
         Image fill = Obj("Bar", bar.transform).Add<Image>();
         e.Add<Rigidbody2D>(r => r.freezeRotation = true);

@@ -158,7 +158,7 @@ namespace UnityEngine {
         public static List<string> Log = new List<string>();
         public static List<string> OpenedURLs = new List<string>();
         public static bool QuitCalled;
-        public static string PrefsFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-stand-in", "PlayerPrefs.txt");
+        public static string PrefsFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "unity-stand-in", "PlayerPrefs.txt");
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> destroyQueue = new List<Object>();
@@ -396,12 +396,20 @@ namespace UnityEngine {
         }
 
         public Vector3 position {
-            get { return parentField == null ? localPosition : parentField.position + Vector3.Scale(parentField.lossyScale, localPosition); }
+            get { return parentField == null ? localPosition : parentField.position + parentField.Turn(Vector3.Scale(parentField.lossyScale, localPosition), 1); }
             set {
                 if (parentField == null) { localPosition = value; return; }
-                Vector3 s = parentField.lossyScale, d = value - parentField.position;
+                Vector3 s = parentField.lossyScale, d = parentField.Turn(value - parentField.position, -1);
                 localPosition = new Vector3(s.x == 0 ? d.x : d.x / s.x, s.y == 0 ? d.y : d.y / s.y, s.z == 0 ? d.z : d.z / s.z);
             }
+        }
+
+        // Turns v about z by this transform's rotation (way 1) or back (way -1).
+        Vector3 Turn(Vector3 v, float way) {
+            float n = rotation.z * rotation.z + rotation.w * rotation.w;
+            if (n == 0) return v;
+            float c = (rotation.w * rotation.w - rotation.z * rotation.z) / n, s = way * 2 * rotation.z * rotation.w / n;
+            return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
         }
 
         public Transform parent { get { return parentField; } set { SetParent(value); } }

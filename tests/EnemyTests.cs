@@ -6,15 +6,20 @@ public class EnemyTests {
     static GameObject Prefab(GameObject o) { return Engine.Prefab(o); }
 
     [Fact]
-    public void E1_Enmity1PatrolsTurnsAtItsMarksPunchesInReachAndChases() {
+    public void E1_Enmity1PatrolsBetweenItsMarksPunchesInReachAndChases() {
         GameObject p = Play.Level();
         Play.At(p, -8, 1);
         GameObject e = Scenes.Robot(10);
-        Host.Run("wait 120");
-        Assert.Equal(-1, e.transform.localScale.x);
-        Assert.InRange(e.transform.position.x, 3.5f, 8);
+        float min = 10, max = 10;
+        for (int i = 0; i < 300; i++) {
+            Host.Frames(1);
+            min = System.Math.Min(min, e.transform.position.x);
+            max = System.Math.Max(max, e.transform.position.x);
+        }
+        Assert.InRange(min, 4, 6);
+        Assert.InRange(max, 14, 16);
 
-        Play.At(p, e.transform.position.x + 1.5f, 1);
+        Play.At(p, e.transform.position.x - 1.5f * e.transform.localScale.x, 1);
         Host.Run("wait 40");
         Assert.Equal(1, e.GetComponent<Animator>().GetInteger("Attacks"));
         Assert.True(Play.Health() < 1000);
@@ -22,6 +27,13 @@ public class EnemyTests {
         Play.At(p, x + 6, 1);
         Host.Run("wait 20");
         Assert.True(e.transform.position.x > x + 1);
+
+        x = e.transform.position.x;
+        Scenes.Obj("Chase End", null, x - 8, 0, "Untagged", "EndPos").Box(0.5f, 0.5f, true);
+        Play.At(p, x - 20, 1);
+        Host.Run("wait 100");
+        Assert.Equal(-1, e.transform.localScale.x);
+        Assert.True(e.transform.position.x > x - 6);
     }
 
     [Fact]
@@ -365,11 +377,11 @@ public class EnemyTests {
         gun.Add<Animator>();
         gun.Add<AudioSource>();
         for (int i = 1; i < 4; i++) {
-            Scenes.Obj("fire (" + i + ")", gun.transform, -1, 0);
-            Scenes.Obj("check fire (" + i + ")", gun.transform, -2, 0);
+            Scenes.Obj("fire (" + i + ")", gun.transform, 0, 1);
+            Scenes.Obj("check fire (" + i + ")", gun.transform, 0, 2);
         }
         gunturret gt = gun.Add<gunturret>(g => { g.bullet = Prefab(bullet); g.Guns = new[] { true, false, false }; g.AudioShoot = new AudioClip("shoot"); });
-        Host.Run("wait 20");
+        Host.Run("wait 90");
         Assert.Equal("fire", gun.GetComponent<Animator>().State);
         Assert.NotEqual(1, gun.transform.rotation.w, 3);
         Assert.True(Play.Count("Shell(Clone)") > 0);

@@ -78,6 +78,9 @@ public class LevelTests {
         Assert.True(y > 4);
         Host.Run("wait 30");
         Assert.Equal(y, p.transform.position.y, 1);
+        Play.At(p, 20, y);
+        Host.Run("wait 100");
+        Assert.Equal(20, Camera.main.transform.position.x, 1);
         Host.Run("hold S");
         Host.Run("wait 10");
         Assert.True(p.transform.position.y < y - 1);

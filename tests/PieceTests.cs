@@ -13,13 +13,15 @@ public class PieceTests {
         GameObject a = Obj("Foe A"), b = Obj("Foe B"), door = Obj("Condition Door", null, 3, 1);
         door.Box(8, 4, true);
         Animator leaf = Obj("Leaf", Obj("doors", door)).Add<Animator>(l => l.enabled = false);
+        leaf.gameObject.Add<other>();
         Text count = Scenes.Label("Count", Obj("info kills", door).transform);
         door.Add<ConditionDoor>(c => c.Enemys = new[] { a, b });
         Host.Run("wait 1");
         Assert.Equal("0/2", count.text);
         Object.Destroy(a);
-        Host.Run("wait 1");
+        Host.Run("wait 30");
         Assert.Equal("1/2", count.text);
+        Assert.True(leaf != null);
         Assert.False(leaf.enabled);
         Object.Destroy(b);
         Host.Run("wait 2");
@@ -27,8 +29,7 @@ public class PieceTests {
         Assert.True(leaf.enabled);
         SoundEffects sounds = Play.Get<SoundEffects>("Sound Effects");
         Assert.Equal(sounds.clips[2], sounds.GetComponents<AudioSource>()[3].clip);
-        Object.Destroy(leaf.gameObject);
-        Host.Run("wait 2");
+        Host.Run("wait 30");
         Assert.True(door == null);
 
         GameObject guard = Play.Enemy("Guard", 8, 1, "Enemys");

@@ -81,7 +81,7 @@ public class Enmity1 : MonoBehaviour {
                 eh.Trase = false;
                 Delay_direction = true;
                 DefSpeed = -5f;
-                Speed = DefSpeed;
+                Speed = DefSpeed * transform.localScale.x;
                 ani.SetBool("Runing", false);
             }
 
