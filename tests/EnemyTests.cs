@@ -5,17 +5,23 @@ using Xunit;
 public class EnemyTests {
     static GameObject Prefab(GameObject o) { return Engine.Prefab(o); }
 
+    // The lowest and highest x an enemy walks to in the given frames.
+    static (float, float) Reach(GameObject e, int frames) {
+        float min = e.transform.position.x, max = min;
+        for (int i = 0; i < frames; i++) {
+            Host.Frames(1);
+            min = System.Math.Min(min, e.transform.position.x);
+            max = System.Math.Max(max, e.transform.position.x);
+        }
+        return (min, max);
+    }
+
     [Fact]
     public void E1_Enmity1PatrolsBetweenItsMarksPunchesInReachAndChases() {
         GameObject p = Play.Level();
         Play.At(p, -8, 1);
         GameObject e = Scenes.Robot(10);
-        float min = 10, max = 10;
-        for (int i = 0; i < 300; i++) {
-            Host.Frames(1);
-            min = System.Math.Min(min, e.transform.position.x);
-            max = System.Math.Max(max, e.transform.position.x);
-        }
+        (float min, float max) = Reach(e, 300);
         Assert.InRange(min, 4, 6);
         Assert.InRange(max, 14, 16);
 
@@ -170,13 +176,17 @@ public class EnemyTests {
         bullet.Add<Rigidbody2D>(r => r.isKinematic = true);
         GameObject e = Play.Enemy("Shooter", 5, 1);
         e.transform.FindChild("Right").localPosition = new Vector3(0.8f, 0, 0);
+        e.transform.FindChild("Bottom").localPosition = new Vector3(0.8f, -1, 0);
         e.Add<Enmity7>(m => {
             m.Right = e.transform.FindChild("Right"); m.Bottom = e.transform.FindChild("Bottom"); m.bullet = Prefab(bullet);
             m.mask_pos = Play.Mask("Pos"); m.mask_player = Play.Mask("Player"); m.mask_endpos = Play.Mask("EndPos");
         });
-        Host.Run("wait 20");
+        Scenes.Obj("Turn", null, 10, 0, "Untagged", "Pos").Box(0.5f, 0.5f, true);
+        Scenes.Obj("Turn", null, 2, 0, "Untagged", "Pos").Box(0.5f, 0.5f, true);
+        (float min, float max) = Reach(e, 300);
+        Assert.InRange(min, 2, 4);
+        Assert.InRange(max, 8, 10);
         float x = e.transform.position.x;
-        Assert.True(x > 6);
 
         Play.At(p, x - 2, 1);
         Host.Run("wait 3");
