@@ -39,8 +39,6 @@ namespace UnityEngine {
 
         internal Vector3 Center { get { Vector3 s = transform.lossyScale; return transform.position + new Vector3(offset.x * s.x, offset.y * s.y); } }
 
-        internal bool Live { get { return enabled && !destroyed && !gameObject.destroyed && !gameObject.prefab && gameObject.activeInHierarchy; } }
-
         internal Vector2 Closest(Vector2 p) {
             Bounds b = bounds;
             return new Vector2(Mathf.Clamp(p.x, b.min.x, b.max.x), Mathf.Clamp(p.y, b.min.y, b.max.y));
