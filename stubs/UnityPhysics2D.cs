@@ -133,13 +133,14 @@ namespace UnityEngine {
         // One physics step: bodies fall and move, solid statics stop them, then the trigger messages go out.
         internal static void Simulate(float dt) {
             List<Collider2D> all = Colliders(-1).ToList();
-            List<Collider2D> statics = all.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            Dictionary<Collider2D, Rigidbody2D> body = all.ToDictionary(c => c, c => c.attachedRigidbody);
+            List<Collider2D> statics = all.Where(c => !c.isTrigger && body[c] == null).ToList();
             foreach (Rigidbody2D rb in Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList()) {
                 Vector2 v = rb.velocity;
                 if (!rb.isKinematic) v.y -= Gravity * rb.gravityScale * dt;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
-                List<Collider2D> own = rb.isKinematic ? new List<Collider2D>() : all.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
+                List<Collider2D> own = rb.isKinematic ? new List<Collider2D>() : all.Where(c => !c.isTrigger && body[c] == rb).ToList();
                 float dx = Move(rb, own, statics, 0, v.x * dt), dy = Move(rb, own, statics, 1, v.y * dt);
                 if (dx != v.x * dt) v.x = 0;
                 if (dy != v.y * dt) v.y = 0;
@@ -150,7 +151,7 @@ namespace UnityEngine {
             for (int i = 0; i < all.Count; i++) {
                 for (int j = i + 1; j < all.Count; j++) {
                     Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = body[a], rb = body[b];
                     if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && Touch(a, b)) now.Add((a, b));
                 }
             }
