@@ -102,7 +102,7 @@ public static class Host {
             case "rate": Find<Rating>("Rating").RatingUs(); break;
             case "share": Find<Shared>("Shared").Shares(); break;
             case "close":
-                if (GameObject.Find("Warning") != null) Find<Warning>("Warning").OnNo();
+                if (GameObject.Find("Warning")?.GetComponent<Warning>() != null) Find<Warning>("Warning").OnNo();
                 else if (GameObject.Find("Level Select") != null) Find<LevelSelect>("Level Select").OnClose();
                 else if (GameObject.Find("Store") != null) Find<Store>("Store").Close();
                 else if (GameObject.Find("Credit") != null) Find<Credit>("Credit").CloseGUI();

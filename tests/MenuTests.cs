@@ -61,6 +61,7 @@ public class MenuTests {
         Host.Run("level 3");
         Host.Run("wait 20");
         Assert.True(banner.Destroyed);
+        Host.Run("close");
         Assert.Equal("level3", Application.loadedLevelName);
         Assert.NotNull(GameObject.Find("Player"));
     }
