@@ -427,19 +427,19 @@ public class Controller : MonoBehaviour {
 
         if (effect != null) {
             GameObject objs = Instantiate(effect, new Vector2(Right.position.x + (fixPosEffect[index].x * FixDirection), Right.position.y + fixPosEffect[index].y), Right.rotation) as GameObject;
-            GameObject isLayer = objs;
-            isLayer.transform.localScale *= FixDirection;
+            GameObject box = objs;
+            box.transform.localScale *= FixDirection;
             if (objs.transform.childCount != 0) {
-                isLayer = objs.transform.GetChild(2).gameObject;
+                box = objs.transform.GetChild(2).gameObject;
             }
 
-            Rigidbody2D Rigs = isLayer.GetComponent<Rigidbody2D>();
+            Rigidbody2D Rigs = box.GetComponent<Rigidbody2D>();
             if (Rigs != null) {
                 Rigs.velocity = new Vector2(FixDirection * SpeedSkill[index], 0);
             }
 
             if (IsDamage) {
-                Skills skl = isLayer.GetComponent<Skills>();
+                Skills skl = box.GetComponent<Skills>();
                 skl.IsDamage = true;
                 skl.Index = index;
             }

@@ -68,30 +68,30 @@ public class DamesManager : MonoBehaviour {
 		if(Minus == 0) return;
 		string HB_Name = "Health Bar";
 		float HM_Y = 0.25f;
-		Collider2D hand = null;
+		Collider2D target = null;
 		Vector2 point;
 
 		if(ray.collider != null){
-			hand = ray.collider;
+			target = ray.collider;
 			point = ray.point;
 		}else{
-			hand = other;
-			point = hand.transform.position;
+			target = other;
+			point = target.transform.position;
 		}
 
-		bool Enemy = hand.tag.Equals("Enemys");
+		bool Enemy = target.tag.Equals("Enemys");
 		int[] Element = HandleNumberMinus(Minus);
 
 		if(Enemy){
-			hand.GetComponent<EnemysHealth>().ChangedHealth(-Element[1]);
+			target.GetComponent<EnemysHealth>().ChangedHealth(-Element[1]);
 			Instantiate(hm.minusHealth,point,hm.minusHealth.transform.rotation);
 			HB_Name = "HealthBar";
 			HM_Y = 1f;
 		}else{
-			hand.GetComponent<EnmitysHealth>().MinusHealth(Element[1],new Vector2(point.x + 0.3f*transform.localScale.x,point.y),false);
+			target.GetComponent<EnmitysHealth>().MinusHealth(Element[1],new Vector2(point.x + 0.3f*transform.localScale.x,point.y),false);
 		}
 		
-		Transform healthBarT = hand.transform.FindChild(HB_Name);
+		Transform healthBarT = target.transform.FindChild(HB_Name);
 		
 		if(healthBarT != null){
 			

@@ -20,9 +20,9 @@ public class Enmity1 : MonoBehaviour {
         ani = GetComponent<Animator>();
         eh = GetComponent<EnmitysHealth>();
         Audio = GetComponent<AudioSource>();
-        GameObject optimazier = GameObject.Find("Player");
-        Player = optimazier.transform;
-        hm = optimazier.GetComponent<HealthManager>();
+        GameObject player = GameObject.Find("Player");
+        Player = player.transform;
+        hm = player.GetComponent<HealthManager>();
         rdSpeed();
     }
     private void rdSpeed() {

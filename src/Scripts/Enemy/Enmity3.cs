@@ -24,9 +24,9 @@ public class Enmity3 : MonoBehaviour {
         rig = GetComponent<Rigidbody2D>();
         ani = GetComponent<Animator>();
         eh = GetComponent<EnmitysHealth>();
-        GameObject optimazier = GameObject.Find("Player");
-        Player = optimazier.transform;
-        hm = optimazier.GetComponent<HealthManager>();
+        GameObject player = GameObject.Find("Player");
+        Player = player.transform;
+        hm = player.GetComponent<HealthManager>();
         Audio = GetComponent<AudioSource>();
     }
 

@@ -55,7 +55,7 @@ public class Enmity7 : MonoBehaviour
 
         bool endpos = isEndPos();
 
-        bool istrue = IsPlayer();
+        bool isplayer = IsPlayer();
 
         if(IsPlayer() && !endpos && !delayPos)
         {
@@ -67,7 +67,7 @@ public class Enmity7 : MonoBehaviour
             transform.localScale = new Vector2(transform.localScale.x * -1, 1);
             Speed = Speed * -1;
         }
-        if(istrue)
+        if(isplayer)
         {
             Speed = 0;
         }
@@ -99,7 +99,7 @@ public class Enmity7 : MonoBehaviour
                 transform.localScale = new Vector2(1, 1);
             }
             
-            if(!istrue || Mathf.Abs(xx) < 0.3f)
+            if(!isplayer || Mathf.Abs(xx) < 0.3f)
             {
                 Speed = DefSpeed * transform.localScale.x;
                 ani.SetBool("Attack",false);
@@ -111,7 +111,7 @@ public class Enmity7 : MonoBehaviour
         }
         if(hm.currentHealth <= 0)
         {
-            istrue = false;
+            isplayer = false;
         }
         rig.velocity = new Vector2(Speed, rig.velocity.y);
 

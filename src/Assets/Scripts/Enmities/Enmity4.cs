@@ -92,17 +92,17 @@ public class Enmity4 : MonoBehaviour
         }
         if (chase)
         {
-            float xx = transform.position.x;
-            float yy = player.transform.position.x;
+            float x = transform.position.x;
+            float playerx = player.transform.position.x;
 
-            float distance = xx - yy;
+            float distance = x - playerx;
 
             
-            if (distance < 0 && Mathf.Abs(xx - yy) > 0.1f && ctl.IsJumpWalk)
+            if (distance < 0 && Mathf.Abs(x - playerx) > 0.1f && ctl.IsJumpWalk)
             {
                 transform.localScale = new Vector2(1, 1);
             }
-            else if (Mathf.Abs(xx-yy) > 0.1f && ctl.IsJumpWalk)
+            else if (Mathf.Abs(x-playerx) > 0.1f && ctl.IsJumpWalk)
             {
                 transform.localScale = new Vector2(-1, 1);
             }

@@ -222,10 +222,10 @@ public class LevelSelect : MonoBehaviour {
 
 				loading.SetActive(true);
 
-				GoogleMobileAds.Api.BannerView test = GameObject.Find("Admob").GetComponent<ADS>().bannerView;
+				GoogleMobileAds.Api.BannerView bannerView = GameObject.Find("Admob").GetComponent<ADS>().bannerView;
 
-				if(test != null)
-					test.Destroy();
+				if(bannerView != null)
+					bannerView.Destroy();
 
 				SceneManager.LoadScene("level"+level);
 
