@@ -91,10 +91,9 @@ public class DragonBoss : MonoBehaviour {
 
         if (IsFly)
         {
-            bool IS = IsTop() || (IsRight() && !IsGround());
-            if (IS)
+            if (IsTop() || (IsRight() && !IsGround()))
             {
-                Move = new Vector2(rig.velocity.x, -(15));
+                Move = new Vector2(rig.velocity.x, -15);
             }
             if (IsGround() && !IsShake)
             {

@@ -25,8 +25,7 @@ public class Enmity6 : MonoBehaviour
 
         {
             bullet.GetComponent<Enmity5>().AutoDead = true;
-            Rigidbody2D box =  bullet.GetComponent<Rigidbody2D>();
-            box.velocity = new Vector2(distance * transform.localScale.x, 5);
+            bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(distance * transform.localScale.x, 5);
         }
     }
 }

@@ -140,8 +140,7 @@ public class Enmity7 : MonoBehaviour
             {
                 if (rh.collider.tag.Equals("Player"))
                 {
-                    float f = transform.localScale.x;
-                    hm.MinusHealth(5, f, new Vector2(0.2f,-0), 0);
+                    hm.MinusHealth(5, transform.localScale.x, new Vector2(0.2f,0), 0);
                 }
             }
         }

@@ -96,7 +96,7 @@ public class EnmitysHealth : MonoBehaviour
     }
     public void UpdataBar()
     {
-        float deciaml = (float)(CurrentHealth / ((float)TotalHealth * 1.0f));
+        float deciaml = CurrentHealth / (float)TotalHealth;
 
         if(bar != null)
         {

@@ -35,7 +35,7 @@ public class EnemysHealth : MonoBehaviour {
 		witEmenys = GetComponent<WitEnemys>();
 		ani = GetComponent<Animator>();
 		es = GetComponent<EnemySounds>();
-		HealthBar = transform.FindChild("HealthBar").transform.FindChild("Bar");
+		HealthBar = transform.FindChild("HealthBar").FindChild("Bar");
 		TCoins = GameObject.Find("Information").transform.FindChild("TCoins").GetComponent<Text>();
     }
 	

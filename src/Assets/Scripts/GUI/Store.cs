@@ -68,7 +68,7 @@ public class Store : MonoBehaviour {
 
 			}else{
 
-				int price = int.Parse (Shop.transform.GetChild(index).GetChild(1).GetChild(0).GetComponent<Text>().text.ToString());
+				int price = int.Parse (Shop.transform.GetChild(index).GetChild(1).GetChild(0).GetComponent<Text>().text);
 				if(price <= Library.GetCoins()){
 					
 					Warning.SetActive (true);
