@@ -130,9 +130,9 @@ public class Enmity13 : MonoBehaviour {
         IsTurn = true;
         Speed = 0;
         yield return new WaitForSeconds(0.7f);
-        float PosX = transform.localScale.x * -1;
-        transform.localScale = new Vector2(PosX, transform.localScale.y);
-        Speed = DefSpeed * PosX;
+        float direction = transform.localScale.x * -1;
+        transform.localScale = new Vector2(direction, transform.localScale.y);
+        Speed = DefSpeed * direction;
         IsTurn = false;
     }
     public void UseFlash() {
