@@ -57,7 +57,7 @@ public class Enmity7 : MonoBehaviour
 
         bool isplayer = IsPlayer();
 
-        if(IsPlayer() && !endpos && !delayPos)
+        if(isplayer && !endpos && !delayPos)
         {
             chase = true;
         }else if (endpos)

@@ -98,11 +98,11 @@ public class Enmity4 : MonoBehaviour
             float distance = x - playerx;
 
             
-            if (distance < 0 && Mathf.Abs(x - playerx) > 0.1f && ctl.IsJumpWalk)
+            if (distance < 0 && Mathf.Abs(distance) > 0.1f && ctl.IsJumpWalk)
             {
                 transform.localScale = new Vector2(1, 1);
             }
-            else if (Mathf.Abs(x-playerx) > 0.1f && ctl.IsJumpWalk)
+            else if (Mathf.Abs(distance) > 0.1f && ctl.IsJumpWalk)
             {
                 transform.localScale = new Vector2(-1, 1);
             }
