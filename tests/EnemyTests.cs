@@ -133,6 +133,13 @@ public class EnemyTests {
         Play.At(p, e.transform.position.x + 1.2f, 1);
         e.SendMessage("HandleAttack3");
         Assert.Equal(925, Play.Health());
+
+        // An end mark reached while the next attack waits cancels it; past the mark the chase winds up again.
+        m.DefSpeed = m.RDSpeed = 1;
+        Play.At(p, 14.3f, 1);
+        Scenes.Obj("End", null, e.transform.position.x + 0.3f, 0, "Untagged", "EndPos").Box(0.3f, 0.5f, true);
+        for (int i = 0; i < 120 && ani.GetInteger("Attacks") != 1; i++) Host.Frames(1);
+        Assert.Equal(1, ani.GetInteger("Attacks"));
     }
 
     [Fact]

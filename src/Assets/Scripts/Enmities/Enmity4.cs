@@ -87,6 +87,8 @@ public class Enmity4 : MonoBehaviour
             if(crt != null)
             {
                 StopCoroutine(crt);
+                checkCl = false;
+                useSpeed = true;
             }
             
         }
