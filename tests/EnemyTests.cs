@@ -202,6 +202,9 @@ public class EnemyTests {
         e.SendMessage("Shooter");
         Assert.Equal(-50, GameObject.Find("Bullet(Clone)").GetComponent<Rigidbody2D>().velocity.x);
         Assert.Equal(995, Play.Health());
+        p.GetComponent<HealthManager>().MinusHealth(995, 1, Vector2.zero, 0);
+        Host.Run("wait 3");
+        Assert.False(e.GetComponent<Animator>().GetBool("Attack"));
     }
 
     [Fact]

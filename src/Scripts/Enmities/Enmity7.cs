@@ -57,6 +57,11 @@ public class Enmity7 : MonoBehaviour
 
         bool isplayer = IsPlayer();
 
+        if(hm.currentHealth <= 0)
+        {
+            isplayer = false;
+        }
+
         if(isplayer && !endpos && !delayPos)
         {
             chase = true;
@@ -108,10 +113,6 @@ public class Enmity7 : MonoBehaviour
                 Speed = 0;
                 ani.SetBool("Attack", true);
             }
-        }
-        if(hm.currentHealth <= 0)
-        {
-            isplayer = false;
         }
         rig.velocity = new Vector2(Speed, rig.velocity.y);
 
