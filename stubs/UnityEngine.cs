@@ -141,6 +141,10 @@ namespace UnityEngine {
             if (routine != null) routine.done = true;
         }
 
+        public void StopAllCoroutines() {
+            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this)) co.done = true;
+        }
+
         public void Invoke(string methodName, float time) {
             Engine.invokes.Add(new Engine.Pending { target = this, method = methodName, time = Time.time + time });
         }

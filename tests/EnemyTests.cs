@@ -242,8 +242,15 @@ public class EnemyTests {
         Host.Run("wait 25");
         Assert.InRange(Play.Health(), 970, 988);
         Play.At(p, 10, 1);
-        Host.Run("wait 10");
+        Host.Run("wait 1");
+        Play.At(p, 0, 1);
+        Host.Run("wait 1");
         int health = Play.Health();
+        Host.Run("wait 25");
+        Assert.InRange(health - Play.Health(), 12, 18);
+        Play.At(p, 10, 1);
+        Host.Run("wait 1");
+        health = Play.Health();
         Host.Run("wait 20");
         Assert.Equal(health, Play.Health());
 

@@ -23,6 +23,7 @@ public class Enmity9 : MonoBehaviour
         if (other.tag.Equals("Player"))
         {
             IsPlayer = false;
+            StopAllCoroutines();
         }
     }
     IEnumerator MinusHealth()
