@@ -24,6 +24,14 @@ public class MenuTests {
         Host.Run("no");
         Assert.False(b.Warning.activeSelf);
         Assert.False(Engine.QuitCalled);
+        Library.SetCoins(600);
+        Host.Run("store");
+        Host.Run("buy 1");
+        Host.Run("exit");
+        Assert.Equal("Do you really want to buy ?", Play.Text(b.Warning.transform.GetChild(0).gameObject));
+        Host.Run("no");
+        Host.Run("close");
+        Host.Run("wait 20");
         Host.Run("exit");
         Host.Run("yes");
         Assert.True(Engine.QuitCalled);

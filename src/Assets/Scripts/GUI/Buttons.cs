@@ -39,10 +39,11 @@ public class Buttons : MonoBehaviour {
 
 	public void OnExit(){
 		
-		if(IsAction())
+		if(IsAction()){
 			this.Warning.SetActive (true);
 		
-		this.Warning.GetComponent<Warning> ().Message ("Do you really want to quit ?", "quit" , 0 , 0);
+			this.Warning.GetComponent<Warning> ().Message ("Do you really want to quit ?", "quit" , 0 , 0);
+		}
 	}
 				
 }
