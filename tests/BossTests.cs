@@ -118,6 +118,19 @@ public class BossTests {
         Host.Run("wait 2");
         Assert.True(bosses == null);
         Assert.Equal(12, GameObject.Find("Hole(Clone)").transform.position.x, 1);
+
+        // A bullet that exploded on the player hurts once, however often the player walks back into it.
+        GameObject p = GameObject.Find("Player");
+        Play.At(p, 20, 1);
+        Host.Run("wait 2");
+        Object.Instantiate(bullet, p.transform.position, Quaternion.identity);
+        Host.Run("wait 30");
+        Assert.Equal(900, Play.Health());
+        Play.At(p, p.transform.position.x + 3, 1);
+        Host.Run("wait 2");
+        Play.At(p, p.transform.position.x - 3, 1);
+        Host.Run("wait 2");
+        Assert.Equal(900, Play.Health());
     }
 
     [Fact]

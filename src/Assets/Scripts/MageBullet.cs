@@ -88,7 +88,7 @@ public class MageBullet : MonoBehaviour
         {
             BOSS.transform.FindChild("Script").GetComponent<MageNew>().IsDamage();
         }
-        HandleDamage = false;
+        HandleDamage = true;
     }
 
     void OnDestroy()
