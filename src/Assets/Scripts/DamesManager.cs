@@ -41,7 +41,7 @@ public class DamesManager : MonoBehaviour {
 			Y = 10;
 		}
 		
-		RaycastHit2D[] rays = Physics2D.BoxCastAll(position, new Vector2(1,Y), distance, Vector2.right * transform.localScale.x, distance);
+		RaycastHit2D[] rays = Physics2D.BoxCastAll(position, new Vector2(1,Y), 0, Vector2.right * transform.localScale.x, distance);
 		GameObject tempGameObject = null;
 		
 		foreach(RaycastHit2D ray in rays){
