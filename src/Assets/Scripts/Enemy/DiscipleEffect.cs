@@ -28,7 +28,7 @@ public class DiscipleEffect : MonoBehaviour {
 		Quaternion rot = Quaternion.LookRotation(transform.position - Player.transform.position,Vector3.forward);
 		rot.x = 0;
 		rot.y = 0;
-		transform.rotation = Quaternion.Lerp(transform.rotation,rot,Time.deltaTime * Speed);
+		transform.rotation = rot;
 		
 		Invoke("AutoDestroy",TimeDestroy);
 	}
