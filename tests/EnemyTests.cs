@@ -385,7 +385,7 @@ public class EnemyTests {
         Assert.Equal("Hit", ani.State);
         eh.ChangedHealth(-1000);
         Assert.Equal("Dead", ani.State);
-        Assert.InRange(Library.GetCoins(), 5, 14);
+        Assert.InRange(Library.GetCoins(), 5, 15);
         Host.Run("wait 30");
         Assert.True(f == null);
     }

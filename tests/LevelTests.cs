@@ -235,14 +235,25 @@ public class LevelTests {
         Host.Run("press J");
         Host.Run("wait 40");
         int coins = Library.GetCoins();
-        Assert.InRange(coins, 10, 19);
+        Assert.InRange(coins, 10, 20);
         Assert.Equal(coins.ToString(), Play.Text(GameObject.Find("TCoins")));
         Assert.Null(GameObject.Find("Robot"));
 
         Play.Enemy("Flyer", 2, 1, "Enemys", 1);
         Host.Run("press J");
         Host.Run("wait 20");
-        Assert.InRange(Library.GetCoins() - coins, 5, 8);
+        Assert.InRange(Library.GetCoins() - coins, 5, 9);
         Assert.Equal(Library.GetCoins().ToString(), Play.Text(GameObject.Find("TCoins")));
+
+        // The maximum is one of the rewards: enemies worth 0 to 1 coin do not all give 0.
+        coins = Library.GetCoins();
+        for (int i = 0; i < 6; i++) {
+            EnemysHealth h = Play.Enemy("Flyer", 2, 1, "Enemys", 1).GetComponent<EnemysHealth>();
+            h.MinCoins = 0;
+            h.MaxCoins = 1;
+            Host.Frames(1);
+            h.ChangedHealth(-1);
+        }
+        Assert.True(Library.GetCoins() > coins);
     }
 }

@@ -81,7 +81,7 @@ public class EnmitysHealth : MonoBehaviour
                 Instantiate(coins, new Vector2(transform.position.x, transform.position.y + 0.5f),
                                 transform.rotation);
             }
-            ifm.UpdataCoins(Random.Range(MinCoins, MaxCoins));
+            ifm.UpdataCoins(Random.Range(MinCoins, MaxCoins + 1));
         }
         catch
         {

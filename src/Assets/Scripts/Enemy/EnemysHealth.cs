@@ -97,7 +97,7 @@ public class EnemysHealth : MonoBehaviour {
 	void PlusCoins () {
 		
 		if (MaxCoins != 0){
-			int i = Random.Range(MinCoins, MaxCoins);
+			int i = Random.Range(MinCoins, MaxCoins + 1);
 			Library.SetCoins(i);
 			TCoins.text = Library.GetCoins().ToString();
 		}
