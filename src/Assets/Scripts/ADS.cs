@@ -13,6 +13,11 @@ public class ADS : MonoBehaviour {
 		RequestInterstitial ();
 	}
 
+	void OnDestroy () {
+		if (bannerView != null)
+			bannerView.Destroy ();
+	}
+
 	public void RequestInterstitial () {
 		FullScreenAD = new InterstitialAd (InterstitialID);
 		FullScreenAD.LoadAd (new AdRequest.Builder ().Build ());
