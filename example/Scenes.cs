@@ -142,10 +142,10 @@ public static class Scenes {
         camera.Add<ADS>();
         if (fly) {
             GameObject limit = Obj("Limit Map");
-            Obj("Limit Right", limit.transform, -10, 0).Box(1, 20);
-            Obj("Limit Left", limit.transform, 90, 0).Box(1, 20);
-            Obj("Limit Top", limit.transform, 0, 15).Box(100, 1);
-            Obj("Limit Bottom", limit.transform, 0, -1).Box(100, 1);
+            Obj("Limit Right", limit.transform, -10, 0).Box(1, 40);
+            Obj("Limit Left", limit.transform, 90, 0).Box(1, 40);
+            Obj("Limit Top", limit.transform, 40, 15).Box(100, 1);
+            Obj("Limit Bottom", limit.transform, 40, -1).Box(100, 1);
         }
 
         GameObject info = Obj("Information");

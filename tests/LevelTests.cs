@@ -84,6 +84,15 @@ public class LevelTests {
         Host.Run("hold S");
         Host.Run("wait 10");
         Assert.True(p.transform.position.y < y - 1);
+        Host.Run("release S");
+        Play.At(p, 70, y);
+        Host.Run("hold W");
+        Host.Run("wait 100");
+        Host.Run("release W");
+        Assert.True(p.transform.position.y < 14.5f);
+        Host.Run("hold D");
+        Host.Run("wait 150");
+        Assert.True(p.transform.position.x < 90);
     }
 
     [Fact]
