@@ -73,6 +73,7 @@ public static class Host {
 
     static T Find<T>(string name) {
         GameObject o = GameObject.Find(name) ?? Engine.Objects.FirstOrDefault(g => g.name == name);
+        if (o == null) throw new KeyNotFoundException("no " + name + " in this scene");
         return o.GetComponent<T>();
     }
 
@@ -139,7 +140,7 @@ public static class Host {
         Console.WriteLine(Status());
         string line;
         while (!Engine.QuitCalled && (line = Console.ReadLine()) != null) {
-            Run(line);
+            try { Run(line); } catch (KeyNotFoundException e) { Engine.Errors.Add(e.Message); }
             Console.WriteLine(Status());
             foreach (string error in Engine.Errors) Console.Error.WriteLine(error);
             Engine.Errors.Clear();

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -72,6 +74,17 @@ public class MenuTests {
         Host.Run("close");
         Assert.Equal("level3", Application.loadedLevelName);
         Assert.NotNull(GameObject.Find("Player"));
+
+        // Typed at the start, a menu click in a level is reported and the start goes on.
+        StringWriter output = new StringWriter();
+        Console.SetIn(new StringReader("play\nlevel 1\nwait 30\nplay\nwait 1\nquit\n"));
+        Console.SetOut(output);
+        Console.SetError(output);
+        Host.Main();
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.Contains("no Menu in this scene", output.ToString());
+        Assert.True(Engine.QuitCalled);
     }
 
     [Fact]
