@@ -77,12 +77,13 @@ public class MenuTests {
 
         // Typed at the start, a menu click in a level is reported and the start goes on.
         StringWriter output = new StringWriter();
+        TextWriter stdout = Console.Out, stderr = Console.Error;
         Console.SetIn(new StringReader("play\nlevel 1\nwait 30\nplay\nwait 1\nquit\n"));
         Console.SetOut(output);
         Console.SetError(output);
         Host.Main();
-        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Console.SetOut(stdout);
+        Console.SetError(stderr);
         Assert.Contains("no Menu in this scene", output.ToString());
         Assert.True(Engine.QuitCalled);
     }
